@@ -288,7 +288,7 @@ public class CafeControllerFacade : TreeItem
 
 	public void updateMenuBoard()
 	{
-		List<CafeOrderType> types = Facades<GameControllerFacade>.Instance.getCafeOrderTypes();
+		CafeOrderType[] types = Facades<GameControllerFacade>.Instance.getCafeOrderTypes();
 		foreach(CafeOrderType type in types)
 		{
 			int avalibleOrders = 0;

@@ -90,6 +90,16 @@ public class FriendsKickstart : KickStart
         
     }
 
+    /// <summary>
+    /// Steps the day and the café once a frame, after the screens.
+    /// </summary>
+    public override void Update()
+    {
+        base.Update();
+        Facades<GameControllerFacade>.Instance.update();
+        Facades<CafeControllerFacade>.Instance.update();
+    }
+
     public delegate void XMLReturnFunction(WWW wwwObject);
     private XMLReturnFunction onXMLComplete;
     private Coroutine xmlLoader;

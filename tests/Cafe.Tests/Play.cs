@@ -1,0 +1,112 @@
+using System;
+using System.Globalization;
+using System.IO;
+using DeepThought;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Cafe.Tests
+{
+    /// <summary>
+    /// Starts the game as Program.Main does, reads what it prints, and plays it through the typed
+    /// commands.
+    /// </summary>
+    public sealed class Play : IDisposable
+    {
+        private readonly StringWriter output = new StringWriter();
+        private readonly TextWriter console = Console.Out;
+
+        public Play(int seed = 1, int frames = 30)
+        {
+            Console.SetOut(output);
+            Program.Start(seed);
+            Do("frames " + frames);
+        }
+
+        public string Output
+        {
+            get { return output.ToString(); }
+        }
+
+        public void Do(params string[] commands)
+        {
+            foreach (string command in commands)
+            {
+                Program.Run(command);
+            }
+        }
+
+        /// <summary>
+        /// The last control drawn in the last frame with this style, or null.
+        /// </summary>
+        public GUI.Control Control(string style)
+        {
+            return GUI.drawn.FindLast(control => control.style == style);
+        }
+
+        public void Click(string style)
+        {
+            GUI.Control control = Control(style);
+            Assert.True(control != null, "no control " + style + " on screen");
+            Click(control.rect.x + control.rect.width / 2, control.rect.y + control.rect.height / 2);
+        }
+
+        public void Click(float x, float y)
+        {
+            Do(string.Format(CultureInfo.InvariantCulture, "click {0} {1}", x, y));
+        }
+
+        public void Mouse(float x, float y)
+        {
+            Do(string.Format(CultureInfo.InvariantCulture, "mouse {0} {1}", x, y));
+        }
+
+        /// <summary>
+        /// Runs frames until the condition holds, at most the given number.
+        /// </summary>
+        public bool Until(Func<bool> condition, int frames = 3000)
+        {
+            for (int i = 0; i < frames && !condition(); i++)
+            {
+                Do("frames 1");
+            }
+            return condition();
+        }
+
+        public T Screen<T>() where T : ScreenSuperclass
+        {
+            return (T)FacadeManager.Instance.getItem("facades.screenFacade." + typeof(T).Name);
+        }
+
+        public T Facade<T>() where T : TreeItem
+        {
+            return Facades<T>.Instance;
+        }
+
+        public T SceneItem<T>(string name) where T : GameItem
+        {
+            return (T)Facades<FriendsGameSceneFacade>.Instance.getGameItemReference(name).Value.GameItem;
+        }
+
+        /// <summary>
+        /// From the main menu: Play, then No on the sign-in prompt, so a day starts.
+        /// </summary>
+        public void StartDay()
+        {
+            Click("DUG_btnPlay");
+            Do("frames 20");
+            if (Screen<LoginConfirmScreen>().isVisible)
+            {
+                Click("DUG_btnExit");
+            }
+            Do("frames 20");
+        }
+
+        public void Dispose()
+        {
+            Console.SetOut(console);
+        }
+    }
+}
