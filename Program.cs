@@ -84,20 +84,19 @@ public static class Program
     }
 
     /// <summary>
-    /// Every control drawn in the last frame that shows on the screen, blank ones left out: rect,
-    /// style and text.
+    /// Every control drawn in the last frame, blank ones left out: the rect it shows in, style and
+    /// text.
     /// </summary>
     private static void printScreen()
     {
-        Rect screen = new Rect(0, 0, Screen.width, Screen.height);
         foreach (GUI.Control control in GUI.drawn)
         {
             Rect r = control.rect;
-            if (r.x >= screen.width || r.y >= screen.height || r.x + r.width <= 0 || r.y + r.height <= 0 || (control.style == BLANK_STYLE && control.text.Length == 0))
+            if (control.style == BLANK_STYLE && control.text.Length == 0)
             {
                 continue;
             }
-            Console.WriteLine("{0} {1} at {2},{3} {4}x{5}{6}", control.isButton ? "button" : "label", control.style, r.x, r.y, r.width, r.height, control.text.Length > 0 ? " \"" + control.text.Replace("\n", " ") + "\"" : string.Empty);
+            Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0} {1} at {2:0.#},{3:0.#} {4:0.#}x{5:0.#}{6}", control.isButton ? "button" : "label", control.style, r.x, r.y, r.width, r.height, control.text.Length > 0 ? " \"" + control.text.Replace("\n", " ") + "\"" : string.Empty));
         }
     }
 

@@ -65,8 +65,8 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Draws nothing: each control is recorded in drawn with its rect on the screen. Groups shift
-    /// the controls inside them by their x, y.
+    /// Draws nothing: each control is recorded in drawn with the part of its rect that shows on
+    /// the screen. Groups shift the controls inside them by their x, y and clip them to their rect.
     /// </summary>
     public static class GUI
     {
@@ -90,7 +90,8 @@ namespace UnityEngine
         internal static bool hasClick;
         internal static Vector2 clickPoint;
 
-        private static List<Vector2> groups = new List<Vector2>();
+        private static List<Vector2> origins = new List<Vector2>();
+        private static List<Rect> clips = new List<Rect>();
         private static bool clickTaken;
         private static GUISkin currentSkin;
         private static Color currentColor = Color.white;
@@ -112,8 +113,8 @@ namespace UnityEngine
         /// </summary>
         public static bool Button(Rect position, string text, GUIStyle style)
         {
-            Rect absolute = record(position, text, style, true);
-            if (hasClick && !clickTaken && absolute.Contains(clickPoint))
+            Rect shown = record(position, text, style, true);
+            if (hasClick && !clickTaken && shown.Contains(clickPoint))
             {
                 clickTaken = true;
                 return true;
@@ -146,10 +147,15 @@ namespace UnityEngine
             record(position, string.Empty, null, false);
         }
 
+        /// <summary>
+        /// Each group is kept as its origin on the screen and its rect clipped to the group around
+        /// it.
+        /// </summary>
         public static void BeginGroup(Rect position)
         {
-            Vector2 offset = groups.Count == 0 ? Vector2.zero : groups[groups.Count - 1];
-            groups.Add(offset + new Vector2(position.x, position.y));
+            Rect onScreen = screenRect(position);
+            origins.Add(new Vector2(onScreen.x, onScreen.y));
+            clips.Add(clip(onScreen, clips.Count == 0 ? new Rect(0, 0, Screen.width, Screen.height) : clips[clips.Count - 1]));
         }
 
         /// <summary>
@@ -163,7 +169,8 @@ namespace UnityEngine
 
         public static void EndGroup()
         {
-            groups.RemoveAt(groups.Count - 1);
+            origins.RemoveAt(origins.Count - 1);
+            clips.RemoveAt(clips.Count - 1);
         }
 
         /// <summary>
@@ -172,7 +179,8 @@ namespace UnityEngine
         internal static void beginFrame(bool click, Vector2 point)
         {
             drawn = new List<Control>();
-            groups.Clear();
+            origins.Clear();
+            clips.Clear();
             hasClick = click;
             clickPoint = point;
             clickTaken = false;
@@ -181,28 +189,45 @@ namespace UnityEngine
         internal static void reset()
         {
             drawn = new List<Control>();
-            groups.Clear();
+            origins.Clear();
+            clips.Clear();
             hasClick = false;
             clickTaken = false;
             currentSkin = null;
             currentColor = Color.white;
         }
 
+        /// <summary>
+        /// Records the control with the part of its rect that shows; one that shows nowhere is not
+        /// recorded and gets an empty rect.
+        /// </summary>
         private static Rect record(Rect position, string text, GUIStyle style, bool isButton)
         {
-            Rect absolute = position;
-            if (groups.Count > 0)
+            Rect shown = clip(screenRect(position), clips.Count == 0 ? new Rect(0, 0, Screen.width, Screen.height) : clips[clips.Count - 1]);
+            if (shown.width <= 0 || shown.height <= 0)
             {
-                absolute.x += groups[groups.Count - 1].x;
-                absolute.y += groups[groups.Count - 1].y;
+                return new Rect(0, 0, 0, 0);
             }
             Control control = new Control();
-            control.rect = absolute;
+            control.rect = shown;
             control.style = style == null ? string.Empty : style.name;
             control.text = text ?? string.Empty;
             control.isButton = isButton;
             drawn.Add(control);
-            return absolute;
+            return shown;
+        }
+
+        private static Rect screenRect(Rect position)
+        {
+            Vector2 origin = origins.Count == 0 ? Vector2.zero : origins[origins.Count - 1];
+            return new Rect(origin.x + position.x, origin.y + position.y, position.width, position.height);
+        }
+
+        private static Rect clip(Rect rect, Rect within)
+        {
+            float x = Mathf.Max(rect.x, within.x);
+            float y = Mathf.Max(rect.y, within.y);
+            return new Rect(x, y, Mathf.Max(0, Mathf.Min(rect.xMax, within.xMax) - x), Mathf.Max(0, Mathf.Min(rect.yMax, within.yMax) - y));
         }
     }
 }

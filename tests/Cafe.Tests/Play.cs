@@ -104,6 +104,40 @@ namespace Cafe.Tests
             Do("frames 20");
         }
 
+        /// <summary>
+        /// Starts a day, waits for the first order bubble and clicks it, so mix and match opens
+        /// for that order.
+        /// </summary>
+        public CustomerOrder OpenFirstOrder()
+        {
+            StartDay();
+            Assert.True(Until(() => Control("CAF_HintBubble") != null));
+            Do("frames 10");
+            Click("CAF_HintBubble");
+            Do("frames 15");
+            return Facade<GameControllerFacade>().customerOrderInProgress;
+        }
+
+        /// <summary>
+        /// Clicks the ingredient button and waits out the selection timer.
+        /// </summary>
+        public void Pick(string ingredient)
+        {
+            Click(ingredient + "_Button");
+            Do("frames 31");
+        }
+
+        /// <summary>
+        /// Moves the mouse corner to corner, along both axes, the given number of frames.
+        /// </summary>
+        public void Stir(int moves)
+        {
+            for (int i = 0; i < moves; i++)
+            {
+                Mouse(i % 2 == 0 ? 100 : 700, i % 2 == 0 ? 100 : 700);
+            }
+        }
+
         public void Dispose()
         {
             Console.SetOut(console);
