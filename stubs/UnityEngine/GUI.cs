@@ -5,22 +5,12 @@ namespace UnityEngine
 {
     public enum TextAnchor
     {
-        UpperLeft,
-        UpperCenter,
-        UpperRight,
-        MiddleLeft,
-        MiddleCenter,
-        MiddleRight,
-        LowerLeft,
-        LowerCenter,
-        LowerRight
+        UpperLeft
     }
 
     public enum ScaleMode
     {
-        StretchToFill,
-        ScaleAndCrop,
-        ScaleToFit
+        StretchToFill
     }
 
     public class GUISkin : Object
@@ -122,22 +112,7 @@ namespace UnityEngine
             return false;
         }
 
-        public static bool Button(Rect position, string text)
-        {
-            return Button(position, text, null);
-        }
-
         public static void Label(Rect position, string text, GUIStyle style)
-        {
-            record(position, text, style, false);
-        }
-
-        public static void Label(Rect position, string text)
-        {
-            record(position, text, null, false);
-        }
-
-        public static void Box(Rect position, string text, GUIStyle style)
         {
             record(position, text, style, false);
         }
@@ -188,11 +163,7 @@ namespace UnityEngine
 
         internal static void reset()
         {
-            drawn = new List<Control>();
-            origins.Clear();
-            clips.Clear();
-            hasClick = false;
-            clickTaken = false;
+            beginFrame(false, Vector2.zero);
             currentSkin = null;
             currentColor = Color.white;
         }

@@ -1,6 +1,5 @@
 // Engine stand-in (UnityEngine API, headless): vectors, quaternions, rects, colours, Mathf and Random.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -42,10 +41,6 @@ namespace UnityEngine
             return new Vector2(a.x * d, a.y * d);
         }
 
-        public static Vector2 operator *(float d, Vector2 a)
-        {
-            return new Vector2(a.x * d, a.y * d);
-        }
     }
 
     /// <summary>
@@ -174,17 +169,7 @@ namespace UnityEngine
             return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         }
 
-        public static Vector3 operator -(Vector3 a)
-        {
-            return new Vector3(-a.x, -a.y, -a.z);
-        }
-
         public static Vector3 operator *(Vector3 a, float d)
-        {
-            return new Vector3(a.x * d, a.y * d, a.z * d);
-        }
-
-        public static Vector3 operator *(float d, Vector3 a)
         {
             return new Vector3(a.x * d, a.y * d, a.z * d);
         }
@@ -193,6 +178,7 @@ namespace UnityEngine
         {
             return new Vector3(a.x / d, a.y / d, a.z / d);
         }
+
     }
 
     /// <summary>
@@ -405,10 +391,6 @@ namespace UnityEngine
             return point.x >= x && point.x < x + width && point.y >= y && point.y < y + height;
         }
 
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
-        }
     }
 
     public struct Color
@@ -449,10 +431,6 @@ namespace UnityEngine
             get { return new Color(0, 0, 0, 0); }
         }
 
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
-        }
     }
 
     public static class Mathf
@@ -556,9 +534,5 @@ namespace UnityEngine
             return max <= min ? min : generator.Next(min, max);
         }
 
-        public static float Range(float min, float max)
-        {
-            return min + (max - min) * (float)generator.NextDouble();
-        }
     }
 }

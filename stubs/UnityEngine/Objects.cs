@@ -183,11 +183,6 @@ namespace UnityEngine
             get { return GetComponent<Animation>(); }
         }
 
-        public Camera camera
-        {
-            get { return GetComponent<Camera>(); }
-        }
-
         public Collider collider
         {
             get { return GetComponent<Collider>(); }
@@ -323,11 +318,6 @@ namespace UnityEngine
         public Animation animation
         {
             get { return gameObject.animation; }
-        }
-
-        public Camera camera
-        {
-            get { return gameObject.camera; }
         }
 
         public Collider collider

@@ -17,11 +17,6 @@ namespace UnityEngine
             get { return 1f / 30f; }
         }
 
-        public static float time
-        {
-            get { return frameCount * deltaTime; }
-        }
-
         public static float realtimeSinceStartup
         {
             get { return frameCount * deltaTime; }
@@ -30,10 +25,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None,
-        Return,
-        Escape,
-        Space,
         A,
         B,
         C,

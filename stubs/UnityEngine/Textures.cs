@@ -9,9 +9,7 @@ namespace UnityEngine
 {
     public enum TextureFormat
     {
-        ARGB32,
-        RGBA32,
-        RGB24
+        ARGB32
     }
 
     public class Texture : Object
@@ -52,18 +50,6 @@ namespace UnityEngine
             {
                 pixels[y * width + x] = color;
             }
-        }
-
-        /// <summary>
-        /// Clear outside the texture.
-        /// </summary>
-        public Color GetPixel(int x, int y)
-        {
-            if (x >= 0 && x < width && y >= 0 && y < height)
-            {
-                return pixels[y * width + x];
-            }
-            return Color.clear;
         }
 
         public void Apply()
