@@ -17,7 +17,7 @@ namespace DeepThought
         public static KickStart kickStart;
 
         public XMLData XMLData;
-        public ScreenFacade screenFacade;
+        internal ScreenFacade screenFacade;
         internal Dictionary<Type, TreeItem> facades = new Dictionary<Type, TreeItem>();
 
         public FacadeManager()
@@ -97,8 +97,8 @@ namespace DeepThought
     /// </summary>
     public class KickStart : MonoBehaviour
     {
-        public static string DATA_FILE = "data/cafe.xml";
-        public static string START_EVENT = "Global.startUp";
+        private const string DATA_FILE = "data/cafe.xml";
+        private const string START_EVENT = "Global.startUp";
 
         protected FacadeManager facadeManager;
 

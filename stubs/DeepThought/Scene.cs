@@ -11,7 +11,7 @@ namespace DeepThought
     /// </summary>
     public class GameSceneFacade : TreeItem
     {
-        public static GameSceneFacade current;
+        internal static GameSceneFacade current;
 
         public override void init()
         {

@@ -14,7 +14,7 @@ namespace DeepThought
     public class TreeItem : UnityEngine.Object
     {
         public List<TreeItem> items = new List<TreeItem>();
-        public TreeItem parent;
+        internal TreeItem parent;
         protected string id = string.Empty;
         protected string text = string.Empty;
 
@@ -97,7 +97,7 @@ namespace DeepThought
             }
         }
 
-        public void addItem(TreeItem item)
+        internal void addItem(TreeItem item)
         {
             item.parent = this;
             items.Add(item);
@@ -106,7 +106,7 @@ namespace DeepThought
         /// <summary>
         /// Builds the node of an element and its children; class="Name" makes the node that type.
         /// </summary>
-        public static TreeItem fromXml(XmlElement element)
+        internal static TreeItem fromXml(XmlElement element)
         {
             string className = element.GetAttribute("class");
             TreeItem item = className.Length == 0 ? new TreeItem() : (TreeItem)Activator.CreateInstance(findType(className));
@@ -126,7 +126,7 @@ namespace DeepThought
         /// Merges another tree's children into this node: a child with the same name takes the
         /// new text and is merged in turn, any other is added.
         /// </summary>
-        public void mergeTree(TreeItem from)
+        internal void mergeTree(TreeItem from)
         {
             foreach (TreeItem child in from.items.ToArray())
             {
@@ -147,7 +147,7 @@ namespace DeepThought
         /// <summary>
         /// An action item carrying only an event name, for events the framework sends itself.
         /// </summary>
-        public static TreeItem eventItem(string eventName)
+        internal static TreeItem eventItem(string eventName)
         {
             TreeItem action = new TreeItem();
             TreeItem name = new TreeItem();
