@@ -104,7 +104,7 @@ public static class Program
     /// The placeholder scene: only the objects the scripts look up, blank, and the kick-start
     /// object last.
     /// </summary>
-    public static void BuildScene()
+    private static void BuildScene()
     {
         GameObject cameraManager = new GameObject("CameraManager");
         foreach (string cameraName in new[] { "Main Camera", "MoveCam", "GirlCam", "PictureCam" })

@@ -16,6 +16,7 @@ namespace Cafe.Tests
                 GameItem_Customer customer = game.currentOrders[0].relatedCustomer;
                 Vector3 seat = play.SceneItem<GameItem_PathLocator>("PathLocator_SeatNode" + customer.seatID).transform.position;
                 Assert.Equal(seat, customer.transform.position);
+                Assert.Contains(customer.avatar.avatarName, new[] { "Nina", "Stephanie" });
                 Assert.Equal("nina@sitting", customer.gameObject.transform.GetChild(0).gameObject.animation.clip);
                 Assert.True(play.Until(() => play.Control("CAF_HintBubble") != null));
                 Vector2 head = customer.getHeadScreenPosition();
