@@ -105,13 +105,9 @@ namespace DeepThought
         private void Awake()
         {
             FacadeManager.kickStart = this;
-            XmlDocument doc = new XmlDocument();
-            doc.XmlResolver = null;
-            doc.Load(Path.Combine(AppContext.BaseDirectory, DATA_FILE));
-
             facadeManager = new FacadeManager();
             FacadeManager.Instance = facadeManager;
-            facadeManager.mergeTree(TreeItem.fromXml(doc.DocumentElement));
+            facadeManager.XMLData.addXMLFromString(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, DATA_FILE)));
             facadeManager.init();
 
             applicationInit();
