@@ -3,6 +3,7 @@
 // object in the scene, runs frames and feeds input from commands typed on standard input.
 using System;
 using System.Globalization;
+using System.IO;
 using DeepThought;
 using UnityEngine;
 
@@ -16,11 +17,12 @@ public static class Program
 
     /// <summary>
     /// Starts the game, then runs one command a line until quit or the end of input. The first
-    /// argument, if any, seeds Random.
+    /// argument, if any, seeds Random. The service keeps the player's progress in service/ under
+    /// the working directory.
     /// </summary>
     public static void Main(string[] args)
     {
-        Start(args.Length > 0 ? int.Parse(args[0], CultureInfo.InvariantCulture) : 1);
+        Start(args.Length > 0 ? int.Parse(args[0], CultureInfo.InvariantCulture) : 1, Path.GetFullPath("service"));
         string line;
         while ((line = Console.ReadLine()) != null && Run(line))
         {
@@ -28,10 +30,14 @@ public static class Program
         Host.Quit();
     }
 
-    public static void Start(int seed)
+    /// <summary>
+    /// Builds the scene and runs the first frame; the service keeps its data in the folder, if
+    /// one is named, else in memory.
+    /// </summary>
+    public static void Start(int seed, string serviceFolder = null)
     {
         Host.Reset(seed);
-        BuildScene();
+        BuildScene(serviceFolder);
         Host.Frame();
     }
 
@@ -104,7 +110,7 @@ public static class Program
     /// The placeholder scene: only the objects the scripts look up, blank, and the kick-start
     /// object last.
     /// </summary>
-    private static void BuildScene()
+    private static void BuildScene(string serviceFolder)
     {
         GameObject cameraManager = new GameObject("CameraManager");
         foreach (string cameraName in new[] { "Main Camera", "MoveCam", "GirlCam", "PictureCam" })
@@ -164,6 +170,10 @@ public static class Program
 
         GameObject kickStart = new GameObject("KickStart");
         LegoAPI legoApi = kickStart.AddComponent<LegoAPI>();
+        if (serviceFolder != null)
+        {
+            legoApi.keepIn(serviceFolder);
+        }
         kickStart.AddComponent<FriendsKickstart>().legoApi = legoApi;
     }
 

@@ -129,6 +129,7 @@ public class MixAndMatchScreen : FriendsScreen
 
         // -1 marks the round as inactive; onTimerComplete and slotMovedOut return early on it.
         currentSlot = -1;
+        base.hideScreen();
 
         for (int i = 0; i < mixAndMatchSlots.Length; i++)
         {
@@ -151,6 +152,7 @@ public class MixAndMatchScreen : FriendsScreen
         }
 
         currentSlot = -1;
+        base.hideScreen();
 
         for (int i = 0; i < mixAndMatchSlots.Length; i++)
         {

@@ -7,12 +7,13 @@ namespace Cafe.Tests
     public class CarouselTests
     {
         /// <summary>
-        /// Plays a whole day for its coin, then opens the recipe carousel from the main menu.
+        /// Signs in, plays a whole day for its coin, then opens the recipe carousel from the main
+        /// menu.
         /// </summary>
         private static Play openCarouselAfterADay()
         {
             Play play = new Play();
-            play.StartDay();
+            play.StartDay("DUG_btnConfirm");
             Assert.True(play.Until(() => play.Screen<DaySummaryScreen>().isVisible));
             play.Do("frames 20", "key N", "frames 20");
             play.Click("CAF_btnCustomise");

@@ -27,7 +27,7 @@ namespace Cafe.Tests
 
                 Assert.True(play.Until(() => play.Screen<DaySummaryScreen>().isVisible));
                 Assert.False(game.isGameRunning);
-                Assert.Contains("LegoAPI: SaveGame <save><recipe><cakes>1,2,3,4</cakes>", play.Output);
+                Assert.Contains("LegoAPI: SaveGame failed: not signed in", play.Output);
                 play.Do("frames 20");
                 Assert.NotNull(play.Control("DUG_text1"));
                 Assert.NotNull(play.Control("DUG_btnConfirm"));
@@ -35,7 +35,8 @@ namespace Cafe.Tests
                 play.Do("frames 20");
                 Assert.True(play.Screen<MainMenu>().isVisible);
                 Assert.Equal(1, play.Facade<PlayerDataFacade>().Score);
-                Assert.Equal(1, LegoAPI.Instance.currentBalance);
+                Assert.Equal(0, LegoAPI.Instance.currentBalance);
+                Assert.Contains("LegoAPI: DepositCurrency failed: not signed in", play.Output);
             }
         }
 

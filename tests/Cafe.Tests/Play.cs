@@ -18,10 +18,10 @@ namespace Cafe.Tests
         private readonly StringWriter output = new StringWriter();
         private readonly TextWriter console = Console.Out;
 
-        public Play(int seed = 1, int frames = 30)
+        public Play(int seed = 1, int frames = 30, string serviceFolder = null)
         {
             Console.SetOut(output);
-            Program.Start(seed);
+            Program.Start(seed, serviceFolder);
             Do("frames " + frames);
         }
 
@@ -91,15 +91,16 @@ namespace Cafe.Tests
         }
 
         /// <summary>
-        /// From the main menu: Play, then No on the sign-in prompt, so a day starts.
+        /// From the main menu: Play, then No (or the given answer) on the sign-in prompt, so a day
+        /// starts.
         /// </summary>
-        public void StartDay()
+        public void StartDay(string signInAnswer = "DUG_btnExit")
         {
             Click("DUG_btnPlay");
             Do("frames 20");
             if (Screen<LoginConfirmScreen>().isVisible)
             {
-                Click("DUG_btnExit");
+                Click(signInAnswer);
             }
             Do("frames 20");
         }
@@ -108,9 +109,9 @@ namespace Cafe.Tests
         /// Starts a day, waits for the first order bubble and clicks it, so mix and match opens
         /// for that order.
         /// </summary>
-        public CustomerOrder OpenFirstOrder()
+        public CustomerOrder OpenFirstOrder(string signInAnswer = "DUG_btnExit")
         {
-            StartDay();
+            StartDay(signInAnswer);
             Assert.True(Until(() => Control("CAF_HintBubble") != null));
             Do("frames 10");
             Click("CAF_HintBubble");

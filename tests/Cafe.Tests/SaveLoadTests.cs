@@ -1,4 +1,4 @@
-using System.Xml;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -6,45 +6,70 @@ namespace Cafe.Tests
 {
     public class SaveLoadTests
     {
-        private static XmlDocument document(string xml)
-        {
-            XmlDocument doc = new XmlDocument();
-            doc.LoadXml(xml);
-            return doc;
-        }
-
         [Fact]
-        public void SigningInLoadsRecipesHelpTheCooksAvatarFriendsAndTheBalance()
+        public void ASignedInPlayerGetsRecipesHelpBalanceAndAvatarsBackOnTheNextStart()
         {
-            using (Play play = new Play())
+            string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(Path.Combine(folder, "friends"));
+            File.WriteAllText(Path.Combine(folder, "common.xml"), "<save><avatar name=\"Mia\" skinColor=\"0.5,0.4,0.3\"><part reel=\"0\" mesh=\"H_Hair\" color=\"1,0,0\"/></avatar></save>");
+            File.WriteAllText(Path.Combine(folder, "friends", "Zoe.xml"), "<friend id=\"Zoe\"><save><avatar skinColor=\"0.1,0.2,0.3\"/></save></friend>");
+            try
             {
-                LegoAPI.Instance.SaveGame(document("<save><recipe><cakes>1,2,3,4,5</cakes></recipe><helpFacade>MAIN_MENU_PLAY,HINT</helpFacade></save>"), null, null);
-                LegoAPI.Instance.SaveAvatarImage(document("<save><avatar name=\"Mia\" skinColor=\"0.5,0.4,0.3\"><part reel=\"0\" mesh=\"H_Hair\" color=\"1,0,0\"/></avatar></save>"), null, null);
-                LegoAPI.Instance.DepositCurrency(7, null, null);
-                LegoAPI.Instance.friendsList = new string[] { "&lt;friend id=&quot;Zoe&quot;&gt;&lt;save&gt;&lt;avatar skinColor=&quot;0.1,0.2,0.3&quot;/&gt;&lt;/save&gt;&lt;/friend&gt;" };
+                using (Play play = new Play(serviceFolder: folder))
+                {
+                    CustomerOrder order = play.OpenFirstOrder("DUG_btnConfirm");
+                    for (int slot = 0; slot < 3; slot++)
+                    {
+                        play.Pick(order.slotInfo[slot]);
+                        play.Do("frames 60");
+                    }
+                    play.Do("frames 15");
+                    play.Stir(6);
+                    Assert.True(play.Until(() => play.Screen<DaySummaryScreen>().isVisible));
+                    play.Do("frames 20", "key N", "frames 20");
+                    play.Click("CAF_btnCustomise");
+                    play.Do("frames 40");
+                    play.Click("DUG_btnMoveLeft");
+                    play.Do("frames 20");
+                    play.Click("DUG_btnPurchase");
+                    play.Do("frames 5");
+                    play.Click("DUG_btnConfirm");
+                    play.Do("frames 20");
+                    play.Facade<PlayerDataFacade>().avatarImage = "picture";
+                    play.Facade<FriendsGameSceneFacade>().saveAvatarImage();
+                }
+                Assert.Equal("1", File.ReadAllText(Path.Combine(folder, "balance.txt")));
+                Assert.Contains("<avatarImage>picture</avatarImage>", File.ReadAllText(Path.Combine(folder, "common.xml")));
 
-                play.Click("DUG_btnPlay");
-                play.Do("frames 20");
-                play.Click("DUG_btnConfirm");
-                play.Do("frames 5");
+                using (Play play = new Play(serviceFolder: folder))
+                {
+                    play.Click("DUG_btnPlay");
+                    play.Do("frames 20");
+                    play.Click("DUG_btnConfirm");
+                    play.Do("frames 5");
 
-                GameControllerFacade game = play.Facade<GameControllerFacade>();
-                Assert.False(game.getCafeOrderType("cakes").getRecipe("recipe5").isLocked);
-                Assert.True(game.getCafeOrderType("cakes").getRecipe("recipe6").isLocked);
-                Assert.True(game.hasPlayedGame);
-                Assert.False(play.Facade<HelpFacade>().needsHelp(HelpFacade.HINT));
-                Assert.Equal(7, play.Facade<PlayerDataFacade>().Score);
+                    GameControllerFacade game = play.Facade<GameControllerFacade>();
+                    Assert.False(game.getCafeOrderType("cakes").getRecipe("recipe5").isLocked);
+                    Assert.True(game.getCafeOrderType("cakes").getRecipe("recipe6").isLocked);
+                    Assert.True(game.hasPlayedGame);
+                    Assert.False(play.Facade<HelpFacade>().needsHelp(HelpFacade.MIX_AND_MATCH));
+                    Assert.Equal(1, play.Facade<PlayerDataFacade>().Score);
 
-                GameItem_Avatar cook = play.SceneItem<GameItem_Avatar>("Avatar_Cook");
-                Assert.Equal("Mia", cook.avatar.avatarName);
-                Assert.Equal(new Color(1, 0, 0), cook.avatar.apparelItems[0].Color);
-                Assert.Equal(new Color(0.5f, 0.4f, 0.3f), cook.transform.GetChild(0).GetChild(0).gameObject.renderer.material.GetColor("_SkinColor"));
-                Assert.NotEqual("Mia", play.SceneItem<GameItem_Avatar>("Avatar_Waitress").avatar.avatarName);
-                Assert.Same(Resources.Load("MenuNumber5"), play.SceneItem<GameItem_General>("numberPlane_cakes").renderer.sharedMaterial);
+                    GameItem_Avatar cook = play.SceneItem<GameItem_Avatar>("Avatar_Cook");
+                    Assert.Equal("Mia", cook.avatar.avatarName);
+                    Assert.Equal(new Color(1, 0, 0), cook.avatar.apparelItems[0].Color);
+                    Assert.Equal(new Color(0.5f, 0.4f, 0.3f), cook.transform.GetChild(0).GetChild(0).gameObject.renderer.material.GetColor("_SkinColor"));
+                    Assert.NotEqual("Mia", play.SceneItem<GameItem_Avatar>("Avatar_Waitress").avatar.avatarName);
+                    Assert.Same(Resources.Load("MenuNumber5"), play.SceneItem<GameItem_General>("numberPlane_cakes").renderer.sharedMaterial);
 
-                AvatarItem friend = play.Facade<AvatarFacade>()["Zoe"];
-                Assert.True(friend.isRealFriend);
-                Assert.Equal(new Color(0.1f, 0.2f, 0.3f), friend.skinColor);
+                    AvatarItem friend = play.Facade<AvatarFacade>()["Zoe"];
+                    Assert.True(friend.isRealFriend);
+                    Assert.Equal(new Color(0.1f, 0.2f, 0.3f), friend.skinColor);
+                }
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
             }
         }
     }
