@@ -129,6 +129,19 @@ namespace Cafe.Tests
         }
 
         /// <summary>
+        /// Picks the order's right ingredient in each slot, so its mini game is about to start.
+        /// </summary>
+        public void PickOrder(CustomerOrder order)
+        {
+            for (int slot = 0; slot < 3; slot++)
+            {
+                Pick(order.slotInfo[slot]);
+                Do("frames 60");
+            }
+            Do("frames 15");
+        }
+
+        /// <summary>
         /// Moves the mouse corner to corner, along both axes, the given number of frames.
         /// </summary>
         public void Stir(int moves)

@@ -18,12 +18,7 @@ namespace Cafe.Tests
                 using (Play play = new Play(serviceFolder: folder))
                 {
                     CustomerOrder order = play.OpenFirstOrder("DUG_btnConfirm");
-                    for (int slot = 0; slot < 3; slot++)
-                    {
-                        play.Pick(order.slotInfo[slot]);
-                        play.Do("frames 60");
-                    }
-                    play.Do("frames 15");
+                    play.PickOrder(order);
                     play.Stir(6);
                     Assert.True(play.Until(() => play.Screen<DaySummaryScreen>().isVisible));
                     play.Do("frames 20", "key N", "frames 20");

@@ -72,12 +72,7 @@ namespace Cafe.Tests
             using (Play play = new Play())
             {
                 CustomerOrder order = play.OpenFirstOrder();
-                for (int slot = 0; slot < 3; slot++)
-                {
-                    play.Pick(order.slotInfo[slot]);
-                    play.Do("frames 60");
-                }
-                play.Do("frames 15");
+                play.PickOrder(order);
                 CafeOrderType type = play.Facade<GameControllerFacade>().getCafeOrderType(order.skinIdx);
                 play.Mouse(300, 300);
                 float start = progress(play);
