@@ -83,7 +83,8 @@ namespace DeepThought
     }
 
     /// <summary>
-    /// A screen: a tree item holding display objects, drawn and updated while visible.
+    /// A screen: a tree item holding display objects, drawn while visible; their tweens run each
+    /// frame.
     /// </summary>
     public class ScreenSuperclass : TreeItem
     {

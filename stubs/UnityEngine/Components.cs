@@ -191,14 +191,7 @@ namespace UnityEngine
         public Material sharedMaterial
         {
             get { return materialSlots.Length == 0 ? null : materialSlots[0]; }
-            set
-            {
-                if (materialSlots.Length == 0)
-                {
-                    materialSlots = new Material[1];
-                }
-                materialSlots[0] = value;
-            }
+            set { material = value; }
         }
     }
 

@@ -130,7 +130,7 @@ namespace UnityEngine
         {
             Rect onScreen = screenRect(position);
             origins.Add(new Vector2(onScreen.x, onScreen.y));
-            clips.Add(clip(onScreen, clips.Count == 0 ? new Rect(0, 0, Screen.width, Screen.height) : clips[clips.Count - 1]));
+            clips.Add(clip(onScreen, currentClip()));
         }
 
         /// <summary>
@@ -174,7 +174,7 @@ namespace UnityEngine
         /// </summary>
         private static Rect record(Rect position, string text, GUIStyle style, bool isButton)
         {
-            Rect shown = clip(screenRect(position), clips.Count == 0 ? new Rect(0, 0, Screen.width, Screen.height) : clips[clips.Count - 1]);
+            Rect shown = clip(screenRect(position), currentClip());
             if (shown.width <= 0 || shown.height <= 0)
             {
                 return new Rect(0, 0, 0, 0);
@@ -186,6 +186,14 @@ namespace UnityEngine
             control.isButton = isButton;
             drawn.Add(control);
             return shown;
+        }
+
+        /// <summary>
+        /// The rect of the innermost group, or the whole screen outside groups.
+        /// </summary>
+        private static Rect currentClip()
+        {
+            return clips.Count == 0 ? new Rect(0, 0, Screen.width, Screen.height) : clips[clips.Count - 1];
         }
 
         private static Rect screenRect(Rect position)

@@ -154,12 +154,7 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component
         {
             T component = (T)Activator.CreateInstance(typeof(T));
-            component.gameObject = this;
-            components.Add(component);
-            if (component is MonoBehaviour)
-            {
-                Host.pending.Add((MonoBehaviour)(Component)component);
-            }
+            attach(component);
             return component;
         }
 
@@ -228,6 +223,19 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
+        /// Puts the component on this object; a behaviour waits for its Awake and Start.
+        /// </summary>
+        private void attach(Component component)
+        {
+            component.gameObject = this;
+            components.Add(component);
+            if (component is MonoBehaviour)
+            {
+                Host.pending.Add((MonoBehaviour)component);
+            }
+        }
+
         internal void markDestroyed()
         {
             destroyed = true;
@@ -272,12 +280,7 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                Component clone = component.copyFor(copy);
-                copy.components.Add(clone);
-                if (clone is MonoBehaviour)
-                {
-                    Host.pending.Add((MonoBehaviour)clone);
-                }
+                copy.attach(component.copyFor(copy));
             }
             foreach (Transform child in source.transform.children)
             {

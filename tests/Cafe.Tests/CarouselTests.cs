@@ -14,10 +14,7 @@ namespace Cafe.Tests
         {
             Play play = new Play();
             play.StartDay("DUG_btnConfirm");
-            Assert.True(play.Until(() => play.Screen<DaySummaryScreen>().isVisible));
-            play.Do("frames 20", "key N", "frames 20");
-            play.Click("CAF_btnCustomise");
-            play.Do("frames 40");
+            play.OpenCarouselAfterTheDay();
             return play;
         }
 

@@ -120,6 +120,18 @@ namespace Cafe.Tests
         }
 
         /// <summary>
+        /// Waits for the day's summary, banks the coins with N, then opens the recipe carousel
+        /// from the main menu.
+        /// </summary>
+        public void OpenCarouselAfterTheDay()
+        {
+            Assert.True(Until(() => Screen<DaySummaryScreen>().isVisible));
+            Do("frames 20", "key N", "frames 20");
+            Click("CAF_btnCustomise");
+            Do("frames 40");
+        }
+
+        /// <summary>
         /// Clicks the ingredient button and waits out the selection timer.
         /// </summary>
         public void Pick(string ingredient)

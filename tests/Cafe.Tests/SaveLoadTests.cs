@@ -20,10 +20,7 @@ namespace Cafe.Tests
                     CustomerOrder order = play.OpenFirstOrder("DUG_btnConfirm");
                     play.PickOrder(order);
                     play.Stir(6);
-                    Assert.True(play.Until(() => play.Screen<DaySummaryScreen>().isVisible));
-                    play.Do("frames 20", "key N", "frames 20");
-                    play.Click("CAF_btnCustomise");
-                    play.Do("frames 40");
+                    play.OpenCarouselAfterTheDay();
                     play.Click("DUG_btnMoveLeft");
                     play.Do("frames 20");
                     play.Click("DUG_btnPurchase");
