@@ -110,6 +110,7 @@ public class CheatScreen : FriendsScreen
 		
         carouselGroup.currentAlpha = 0;
         carouselGroup.move(screenSize, tweenSpeed, 1f);
+        background.move(screenSize, tweenSpeed, 1f);
 
         doDisplayBack = true;
         doDisplaySubmit = true;

@@ -264,9 +264,9 @@ public class FriendsScreen : ScreenSuperclass
 		
 		if( scoreGrp != null )
 		{
-			// The hint pulse shows only while the score group is moving, as well as when the flag
-			// is set.
-			btnHintEffect.setVisiblity( doShowHintEffect && scoreGrp.currentMovementState != EMoveState.NONE );
+			// The hint pulse shows while the flag is set and the score group rests, so it stays over
+			// the hint button.
+			btnHintEffect.setVisiblity( doShowHintEffect && scoreGrp.currentMovementState == EMoveState.NONE );
 		}
 	}
 

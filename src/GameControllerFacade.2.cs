@@ -349,8 +349,7 @@ public class GameControllerFacade : TreeItem {
 		newCustomerOrder.id = customerOrderIds++;
 		
 		
-		// Random.value can return 1, which would give an index equal to Length.
-		newCustomerOrder.skinIdx = Mathf.FloorToInt(UnityEngine.Random.value * cafeOrderType.Length);
+		newCustomerOrder.skinIdx = UnityEngine.Random.Range(0, cafeOrderType.Length);
 		
 		newCustomerOrder.slotInfo = new string[cafeOrderType[newCustomerOrder.skinIdx].slots];
 		
@@ -367,7 +366,7 @@ public class GameControllerFacade : TreeItem {
 			}
 			else {
 				List<string> styleNames 		= cafeOrderType[newCustomerOrder.skinIdx].getAvalibleStyleNames(i);
-				newCustomerOrder.slotInfo[i] 	= styleNames[Mathf.FloorToInt(UnityEngine.Random.value * styleNames.Count)];
+				newCustomerOrder.slotInfo[i] 	= styleNames[UnityEngine.Random.Range(0, styleNames.Count)];
 				orderInfo += " Slot " + (i+1) + " [" + newCustomerOrder.slotInfo[i] + "].";
 			}
 		}
@@ -607,7 +606,9 @@ public class GameControllerFacade : TreeItem {
 			
 			CafeOrderType cot = getCafeOrderType(child.Name);
 			
-			string[] ids = child.InnerText.Split(',');
+			// An order type saved with no unlocked recipes has an empty element, so empty names are
+			// skipped.
+			string[] ids = child.InnerText.Split(new char[] {','}, StringSplitOptions.RemoveEmptyEntries);
 			
 			foreach(string value in ids) {
 				

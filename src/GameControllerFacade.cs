@@ -111,7 +111,10 @@ public class CafeOrderType
 		}
 		set
 		{
-			_slots.Value.Int = value;
+			if (_slots != null)
+			{
+				_slots.Value.Int = value;
+			}
 		}
 	}
 

@@ -127,7 +127,7 @@ public class GameItem_Avatar : GameItem
             {
                 go.active = true;
                 // Face meshes get three fresh materials, each switched to the friends shader.
-                go.renderer.materials = new Material[3];
+                go.renderer.materials = new Material[] { new Material(go.renderer.material), new Material(go.renderer.material), new Material(go.renderer.material) };
 
                 go.renderer.materials[0].shader = Shader.Find(friendsShaderName);
                 go.renderer.materials[1].shader = Shader.Find(friendsShaderName);
@@ -329,6 +329,7 @@ public class GameItem_Avatar : GameItem
 
         // Save photo to Player facade
         byte[] photoBytes = avatarImageTex.EncodeToPNG();
+        UnityEngine.Object.Destroy(avatarImageTex);
         Facades<PlayerDataFacade>.Instance.avatarImage = Convert.ToBase64String(photoBytes);
         gameSceneFacade.saveAvatarImage();
 

@@ -204,6 +204,7 @@ public class MiniGameScreen : FriendsScreen
         iceCreamHandleGroup.setVisiblity(isIceCream);
         iceCreamHandleGroup.changeFPS(0);
         iceCreamIceCreamGroup.setVisiblity(isIceCream);
+        iceCreamIceCreamGroup.changeFPS(0);
         //---smoothies---//
         smoothieBlenderGroup.setVisiblity(isSmoothie);
         smoothieBlenderGroup.changeFPS(0);
@@ -221,8 +222,9 @@ public class MiniGameScreen : FriendsScreen
             helpArrowRotateMouse.show();
         }
 
-        // oldMousePos is not reset here, so the first frame can add the whole jump since the last
-        // position.
+        // Starts from the mouse's current place, so the first frame counts no jump since the last
+        // round.
+        oldMousePos = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
         isPlaying = true;
     }
 

@@ -139,8 +139,8 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Holds material slots. Reading material or materials fills empty slots with new materials,
-    /// as the engine hands out a material for each slot.
+    /// Holds material slots. Reading material fills an empty first slot with a new material, as the
+    /// engine hands out one for a renderer's asset; materials are the slots as they were set.
     /// </summary>
     public class Renderer : Component
     {
@@ -174,17 +174,7 @@ namespace UnityEngine
 
         public Material[] materials
         {
-            get
-            {
-                for (int i = 0; i < materialSlots.Length; i++)
-                {
-                    if (materialSlots[i] == null)
-                    {
-                        materialSlots[i] = new Material();
-                    }
-                }
-                return materialSlots;
-            }
+            get { return materialSlots; }
             set { materialSlots = value; }
         }
 

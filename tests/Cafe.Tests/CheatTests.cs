@@ -31,6 +31,9 @@ namespace Cafe.Tests
                 play.Do("frames 20");
                 Assert.False(play.Screen<CheatScreen>().isVisible);
                 Assert.True(play.Screen<MainMenu>().isVisible);
+
+                play.Do("key H", "frames 20");
+                Assert.NotNull(play.Control("DUG_compareBG"));
             }
         }
     }

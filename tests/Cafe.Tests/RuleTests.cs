@@ -124,6 +124,7 @@ namespace Cafe.Tests
                 }
                 string recipes = game.saveXmlStringForCafeOrderTypes();
                 Assert.Equal("<recipe><cakes>1,2,3,4</cakes><iceCream></iceCream><smoothies>1,2,3,4,6</smoothies></recipe>", recipes);
+                game.loadXmlStringForCafeOrderTypes(recipes);
                 help.usedHelp(HelpFacade.HINT);
                 help.usedHelp(HelpFacade.HINT);
                 string helpText = help.xmlSaveString();

@@ -54,6 +54,7 @@ namespace Cafe.Tests
                 string wrong = play.Facade<GameControllerFacade>().getCurrentInvalidGUIStyleNames(0)[0];
                 play.Pick(wrong);
                 Assert.NotNull(play.Control("CAF_cross"));
+                Assert.NotNull(play.Control("DUG_heartPulse"));
                 Assert.Contains("Playtomic: send", play.Output);
                 Assert.Single(GUI.drawn.FindAll(control => control.style == "CAF_IngredientButton" && !control.isButton));
                 Assert.Equal(play.Control(wrong + "_Button").rect, GUI.drawn.Find(control => control.style == "CAF_IngredientButton" && !control.isButton).rect);
@@ -73,6 +74,7 @@ namespace Cafe.Tests
             {
                 CustomerOrder order = play.OpenFirstOrder();
                 play.PickOrder(order);
+                Assert.Equal(0, progress(play));
                 CafeOrderType type = play.Facade<GameControllerFacade>().getCafeOrderType(order.skinIdx);
                 play.Mouse(300, 300);
                 float start = progress(play);
