@@ -140,7 +140,7 @@ public class CafeControllerFacade : TreeItem
 		case "resetCustomers":
 			// Every customer is sent to the same node and all seats and queued exits are cleared,
 			// giving a clean state for a new day.
-			GameItem node = eventTreeItem.getItem("node").Value.GameItem as GameItem;
+			GameItem node = eventTreeItem.getItem("node").Value.GameItem;
 			foreach (GameItem_Customer C in Customers)
 			{
 				C.reset();
@@ -173,7 +173,7 @@ public class CafeControllerFacade : TreeItem
 			{
 				hoverEffect = (GameItem_Effect)gameSceneFacade.getGameItemReference("GameItem_Effect_hover").Value.GameItem;
 			}
-			GameItem hoverItem = eventTreeItem.getItem("item").Value.GameItem as GameItem;
+			GameItem hoverItem = eventTreeItem.getItem("item").Value.GameItem;
 			hoverEffect.transform.position = hoverItem.transform.position;
 			hoverEffect.show();
 			break;
@@ -184,7 +184,7 @@ public class CafeControllerFacade : TreeItem
 			foreach(string category in categoriesPurchased)
 			{
 				this.dispatchEvent ("cafe.showMenuEffect_" + category);
-				GameItem item = gameSceneFacade.getGameItemReference("numberPlane_" +category).Value.GameItem as GameItem;
+				GameItem item = gameSceneFacade.getGameItemReference("numberPlane_" +category).Value.GameItem;
 				item.animation.Play ("bounceNumber");
 			}
 			break;
@@ -307,10 +307,10 @@ public class CafeControllerFacade : TreeItem
 			{
 				Debug.Log ("NULL... "+numberPlaneName);
 			} else {
-				GameItem gameItem = t.Value.GameItem as GameItem;
+				GameItem gameItem = t.Value.GameItem;
 				// Needs a material named "number" plus the unlocked count for each possible count,
 				// from 0 up to the number of recipes in the type.
-				gameItem.renderer.material = (Material)FacadeManager.Instance.getItem("prototypes.MenuBoard.number"+avalibleOrders).Value.Material;
+				gameItem.renderer.material = FacadeManager.Instance.getItem("prototypes.MenuBoard.number"+avalibleOrders).Value.Material;
 			}
 		}
 	}

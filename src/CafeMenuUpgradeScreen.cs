@@ -38,7 +38,7 @@ public class CafeMenuUpgradeScreen : FriendsScreen
 
     public override void hideScreen() {
         // The base hide runs only once the hud tween ends, so the screen stays up while it fades.
-        hideHud(new DisplayObject.ReturnFunction(hideComplete)); // on complete, hide screen
+        hideHud(hideComplete); // on complete, hide screen
     }
     
     void hideComplete() {

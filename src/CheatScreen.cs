@@ -140,7 +140,7 @@ public class CheatScreen : FriendsScreen
 
         // Navigation runs from the carousel tween's callback. The background fades at the same
         // pace.
-        carouselGroup.move(screenSize, tweenSpeed, new DisplayObject.ReturnFunction(hideComplete), 0f);
+        carouselGroup.move(screenSize, tweenSpeed, hideComplete, 0f);
         background.move(screenSize, tweenSpeed, 0f);
     }
     

@@ -16,12 +16,11 @@ public class CircularMotionComponent : ComponentGroup
     public float radius = 75;
     
     public static new CircularMotionComponent create() {
-        CircularMotionComponent component = (CircularMotionComponent)System.Activator.CreateInstance(typeof(CircularMotionComponent));
-        return component;
+        return new CircularMotionComponent();
     }
     
     public static CircularMotionComponent create(string name, ScreenSuperclass parentScreen, Vector2 screenPos, Rect box, string skinPath, string guiStyleName) {
-        CircularMotionComponent newComponent = (CircularMotionComponent)System.Activator.CreateInstance(typeof(CircularMotionComponent));
+        CircularMotionComponent newComponent = new CircularMotionComponent();
         newComponent.init(name, parentScreen, screenPos, box, string.Empty, skinPath, guiStyleName);
         return newComponent;
     }

@@ -56,7 +56,7 @@ public class FriendsScreenFacade : ScreenFacade
 		
 		base.onGUI ();
 		
-		GUI.skin = (FacadeManager.Instance as FacadeManager).getItem( defaultSkinPath ).Value.GUISkin;
+		GUI.skin = FacadeManager.Instance.getItem( defaultSkinPath ).Value.GUISkin;
 		
 		// The style name is chosen from the current mute state, so the button shows the toggle's
 		// current setting.

@@ -27,7 +27,7 @@ public class FriendsWebServiceFacade : WebServiceFacade
 
 		// signedIn and notSignedIn both end in loadingComplete, so the success callback runs
 		// whether or not the player is logged in.
-		LegoAPI.checkLogIn(new LegoAPI.ReturnFunction(signedIn), new LegoAPI.ReturnFunction(notSignedIn), 0);
+		LegoAPI.checkLogIn(signedIn, notSignedIn, 0);
 	}
 
 	public void signedIn ()

@@ -86,7 +86,7 @@ public class GameControllerFacade : TreeItem {
 		
 		currentOrders = new List<CustomerOrder>();
 		
-		List<TreeItem> cafeOrderTypeItems = new List<TreeItem>(((TreeItem)FacadeManager.Instance).getItem("prototypes.MixAndMatchItems").items);
+		List<TreeItem> cafeOrderTypeItems = new List<TreeItem>(FacadeManager.Instance.getItem("prototypes.MixAndMatchItems").items);
 		
 		cafeOrderType = new CafeOrderType[cafeOrderTypeItems.Count];
 		// One CafeOrderType per child of prototypes.MixAndMatchItems, in tree order; order skinIdx
@@ -237,13 +237,13 @@ public class GameControllerFacade : TreeItem {
 		
 		// Coins scale with the style count of slot 0 for this order type: 3 or 4 styles pay 2, 5
 		// or 6 pay 3, any other count pays 1.
-		float numberOfModelOptions 	= cafeOrderType[customerOrderInProgress.skinIdx].getAvalibleStyleNames(0).Count;
+		int numberOfModelOptions 	= cafeOrderType[customerOrderInProgress.skinIdx].getAvalibleStyleNames(0).Count;
 		
 		int cafeCurrencyEarnedOnEvent 			= 1;
-		if ((int) numberOfModelOptions == 3 || (int) numberOfModelOptions == 4) {
+		if (numberOfModelOptions == 3 || numberOfModelOptions == 4) {
 			cafeCurrencyEarnedOnEvent = 2;
 		}
-		else if ((int) numberOfModelOptions == 5 || (int) numberOfModelOptions == 6) {
+		else if (numberOfModelOptions == 5 || numberOfModelOptions == 6) {
 			cafeCurrencyEarnedOnEvent = 3;
 		}
 		cafeCurrencyEarned += cafeCurrencyEarnedOnEvent;

@@ -172,7 +172,7 @@ public class CafeOrderType
 
 	private void parseGUISkin()
 	{
-		mixAndMatchSkin = 			(GUISkin)mixAndMatchItem.Value.GUISkin;
+		mixAndMatchSkin = mixAndMatchItem.Value.GUISkin;
 		if (mixAndMatchSkin == null)
 		{
 			Debug.LogError("GameController: GUISkin not found at [" + mixAndMatchItem.getPath() + "]!");

@@ -95,7 +95,7 @@ public class GameItem_Customer : GameItem_Avatar
 
         state = "sitting";
 
-        bool isDirectionLeft = (seatID == 1 || seatID == 3) ? true : false;
+        bool isDirectionLeft = seatID == 1 || seatID == 3;
         animationName = isDirectionLeft ? "nina@sitting" : "nina@sitting";
         girlPrefab.animation.Play(animationName);
         // Seats 1 and 3 face 270 degrees, all others 90.

@@ -15,12 +15,11 @@ public class HelpArrowComponent : ComponentGroup
     public float movementHeight = 6;
     
     public static new HelpArrowComponent create() {
-        HelpArrowComponent component = (HelpArrowComponent)System.Activator.CreateInstance(typeof(HelpArrowComponent));
-        return component;
+        return new HelpArrowComponent();
     }
     
     public static HelpArrowComponent create(string name, ScreenSuperclass parentScreen, Rect box, string skinPath, string guiStyleName) {
-        HelpArrowComponent newComponent = (HelpArrowComponent)System.Activator.CreateInstance(typeof(HelpArrowComponent));
+        HelpArrowComponent newComponent = new HelpArrowComponent();
         newComponent.init(name, parentScreen, box, string.Empty, skinPath, guiStyleName);
         return newComponent;
     }

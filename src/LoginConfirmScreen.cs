@@ -35,8 +35,8 @@ public class LoginConfirmScreen : FriendsScreen
         btnFrame = mainPanel.createButton("btnFrame", new Rect(98, 71, 496, 341), "DUG_LoginPanel", "", null);
         btnFrame.isLocked = true;
 
-        btnYes = mainPanel.createButton("btnYes", new Rect(386, 271, 143, 119), "DUG_btnConfirm", "", (ButtonSuperclass.ClickReturnFunction)onButtonPress);
-        btnNo = mainPanel.createButton("btnNo", new Rect(172, 271, 143, 119), "DUG_btnExit", "", (ButtonSuperclass.ClickReturnFunction)onButtonPress);
+        btnYes = mainPanel.createButton("btnYes", new Rect(386, 271, 143, 119), "DUG_btnConfirm", "", onButtonPress);
+        btnNo = mainPanel.createButton("btnNo", new Rect(172, 271, 143, 119), "DUG_btnExit", "", onButtonPress);
 
         btnText = mainPanel.createButton("btnText", new Rect(132, 125, 430, 130), "DUG_popUpText", "", null);
         TreeItem textItem = FacadeManager.Instance.getItem("localisation.signIn.notSignedIn");

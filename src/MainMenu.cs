@@ -37,7 +37,7 @@ public class MainMenu : FriendsScreen
         base.init();
 
         logoGrp = createGroup("logoGrp", logo_OFFSCREEN, "DUG_empty");
-        btnLogo = logoGrp.createButton("btnLogo", new Rect(5, 5, 176, 62), "DUG_FriendsLogo", "", (ButtonSuperclass.ClickReturnFunction)onButtonPress);
+        btnLogo = logoGrp.createButton("btnLogo", new Rect(5, 5, 176, 62), "DUG_FriendsLogo", "", onButtonPress);
     }
 
     override public void showScreen()

@@ -154,7 +154,7 @@ public class MiniGameScreen : FriendsScreen
         base.showScreen();
 
         // Input only starts counting in onShowScreenComplete, after the bar has tweened in.
-        progressBarBG.move(progressBGOnScreen, tweenSpeed, new DisplayObject.ReturnFunction(onShowScreenComplete));
+        progressBarBG.move(progressBGOnScreen, tweenSpeed, onShowScreenComplete);
         mixerHolder.move(mixerHolderOnScreen, tweenSpeed);
 
         progress = 0;

@@ -30,7 +30,7 @@ public class PlayerDataFacade : TreeItem {
 		Score += val;
 		
 		// Each change also goes to the Lego API currency balance; results are not handled.
-		LegoAPI.Instance.DepositCurrency(val, (LegoAPI.ReturnFunction) null, (LegoAPI.ReturnFunction) null);
+		LegoAPI.Instance.DepositCurrency(val, null, null);
 		
 	}
 	
@@ -38,7 +38,7 @@ public class PlayerDataFacade : TreeItem {
 
 		Score -= val;
 		
-		LegoAPI.Instance.WithdrawCurrency(val, (LegoAPI.ReturnFunction) null, (LegoAPI.ReturnFunction) null);
+		LegoAPI.Instance.WithdrawCurrency(val, null, null);
 	}
 	
 }

@@ -8,11 +8,11 @@ public class RecipeModelFacade : TreeItem {
 	
 	public override void init ()
 	{
-		iceCreamItem = ((TreeItem)FacadeManager.Instance).getItem("prototypes.MixAndMatchPrefabs.iceCream");
+		iceCreamItem = FacadeManager.Instance.getItem("prototypes.MixAndMatchPrefabs.iceCream");
 		iceCream 	= iceCreamItem.Value.GameObject;
-		cakeItem 	= ((TreeItem)FacadeManager.Instance).getItem("prototypes.MixAndMatchPrefabs.cakes");
+		cakeItem 	= FacadeManager.Instance.getItem("prototypes.MixAndMatchPrefabs.cakes");
 		cake 		= cakeItem.Value.GameObject;
-		smoothieItem 	= ((TreeItem)FacadeManager.Instance).getItem("prototypes.MixAndMatchPrefabs.smoothies");
+		smoothieItem 	= FacadeManager.Instance.getItem("prototypes.MixAndMatchPrefabs.smoothies");
 		smoothie 	= smoothieItem.Value.GameObject;
 	}
 	
