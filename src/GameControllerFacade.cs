@@ -178,7 +178,6 @@ public class CafeOrderType
 			Debug.LogError("GameController: GUISkin not found at [" + mixAndMatchItem.getPath() + "]!");
 			return;
 		}
-		GUIStyle[] styles = mixAndMatchSkin.customStyles;
 
 		slotGUIStyles = new List<string>[3];
 		unlockedStyleNames = new List<string>[3];
@@ -193,8 +192,7 @@ public class CafeOrderType
 			{
 				continue;
 			}
-			string msg = style.name.Substring(0, 5);
-			switch(msg)
+			switch(style.name.Substring(0, 5))
 			{
 			case "Slot1":
 				slotGUIStyles[0].Add(style.name);

@@ -66,8 +66,6 @@ public class NumberComponent : ComponentGroup
 			totalW += charSpecialW; 
 		}
 
-		float actualhH = 22;
-
 		// The extra -3 nudges the whole number left of true centre.
 		float x = area.x + ((area.width / 2) - (totalW / 2)) - 3;
 		

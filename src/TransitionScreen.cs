@@ -128,10 +128,6 @@ public class TransitionScreen : ScreenSuperclass
 	{
 		base.onGUI();
 		
-		GUIStyle myGuiStyle = new GUIStyle();
-		myGuiStyle.alignment = TextAnchor.UpperLeft;
-		myGuiStyle.wordWrap = true;
-		
 		// Skipped once fully clear, which saves a draw. The one-pixel overdraw on each side keeps
 		// edges covered.
 		if (fadeAlpha < 1) 

@@ -3,11 +3,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum TextAnchor
-    {
-        UpperLeft
-    }
-
     public enum ScaleMode
     {
         StretchToFill
@@ -21,8 +16,6 @@ namespace UnityEngine
     public class GUIStyle
     {
         public string name = string.Empty;
-        public TextAnchor alignment;
-        public bool wordWrap;
 
         public GUIStyle()
         {
