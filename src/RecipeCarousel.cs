@@ -24,8 +24,8 @@ public class RecipeCarousel : FriendsScreen
 
 	private Rect screenSize = new Rect(0, 0, Screen.width, Screen.height);
 
-	private Rect leftButtonRect = new Rect((20), Screen.height/2 - carouselButtonSize.y/2, carouselButtonSize.x, carouselButtonSize.y);
-	private Rect rightButtonRect = new Rect(Screen.width-(20f + carouselButtonSize.x), Screen.height/2 - carouselButtonSize.y/2, carouselButtonSize.x, carouselButtonSize.y);
+	private Rect leftButtonRect = new Rect(BUTTON_GAP, Screen.height/2 - carouselButtonSize.y/2, carouselButtonSize.x, carouselButtonSize.y);
+	private Rect rightButtonRect = new Rect(Screen.width-(BUTTON_GAP + carouselButtonSize.x), Screen.height/2 - carouselButtonSize.y/2, carouselButtonSize.x, carouselButtonSize.y);
 	private Rect lockButtonRect;
 	
 	private ComponentGroup foreground;
@@ -102,7 +102,7 @@ public class RecipeCarousel : FriendsScreen
 		purchaseGrp = new NumberComponent();
 		addComponentGroup(purchaseGrp);
 		purchaseGrp.init("purchaseGrp", this, action_ONSCREEN, SKIN_PATH, BLANK_STYLE_NAME);
-		purchaseGrp.area = new Rect(Screen.width - (133) - 10, Screen.height - (111) - 10, 133, 111);
+		purchaseGrp.area = new Rect(Screen.width - btnWidth - btnOffset, Screen.height - btnHeight - btnOffset, btnWidth, btnHeight);
 		
 		// We shouldn't display this until it is necessary.
 		doDisplayPurchaseNumber = false;
