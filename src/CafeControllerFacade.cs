@@ -141,10 +141,10 @@ public class CafeControllerFacade : TreeItem
 			// Every customer is sent to the same node and all seats and queued exits are cleared,
 			// giving a clean state for a new day.
 			GameItem node = eventTreeItem.getItem("node").Value.GameItem;
-			foreach (GameItem_Customer C in Customers)
+			foreach (GameItem_Customer customer in Customers)
 			{
-				C.reset();
-				C.moveToNode(node.transform);
+				customer.reset();
+				customer.moveToNode(node.transform);
 			}
 			ExitCustomers.Clear();
 			foreach (GameItem_PathLocator loc in SeatNodes)
@@ -292,9 +292,9 @@ public class CafeControllerFacade : TreeItem
 		foreach(CafeOrderType type in types)
 		{
 			int avalibleOrders = 0;
-			foreach(Recipe orders in type.getRecipies())
+			foreach(Recipe recipe in type.getRecipies())
 			{
-				if (orders.isLocked == false)
+				if (recipe.isLocked == false)
 				{
 					avalibleOrders ++;
 				}

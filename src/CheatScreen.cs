@@ -120,14 +120,14 @@ public class CheatScreen : FriendsScreen
     private void updateGirl() {
 		
         for (int i =0; i<4; i++) {
-            ApparelItem t = apparelFacade.apparelItems[i][bodyPartsID[i]];
+            ApparelItem apparelItem = apparelFacade.apparelItems[i][bodyPartsID[i]];
             
             // Only the part being edited gets a new random colour. The others keep the colour
             // already on their item.
             if(i == reelID) {
-                t.Color = DeepThought.Facades<AvatarFacade>.Instance.getRandomColourForBodyPart(i);
-                Debug.Log(t.materialLocation);
-                Debug.Log(t.MeshName);
+                apparelItem.Color = DeepThought.Facades<AvatarFacade>.Instance.getRandomColourForBodyPart(i);
+                Debug.Log(apparelItem.materialLocation);
+                Debug.Log(apparelItem.MeshName);
             }
             customer.updatePart(apparelFacade.apparelItems[i][bodyPartsID[i]], i);
         }

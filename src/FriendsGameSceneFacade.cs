@@ -303,16 +303,16 @@ public class FriendsGameSceneFacade : GameSceneFacade
                 // A missing id attribute throws and sends this friend to the fallback below.
                 avatarID = saveNode.Attributes["id"].Value;
 
-                string amHair = string.Empty;
+                string avatarString = string.Empty;
                 if (saveNode.HasChildNodes)
                 {
-                    amHair = saveNode.FirstChild.OuterXml;
+                    avatarString = saveNode.FirstChild.OuterXml;
                     // Only a nested save element with an avatar child is loaded; other content
                     // leaves the template look.
                     if (saveNode.FirstChild.Name == "save")
                     {
-                        amHair = saveNode.FirstChild["avatar"].OuterXml;
-                        avatarItem.load(amHair);
+                        avatarString = saveNode.FirstChild["avatar"].OuterXml;
+                        avatarItem.load(avatarString);
                     }
                 }
             }

@@ -142,9 +142,9 @@ public class FriendsKickstart : KickStart
     }
 
 
-    public void onTest(int vvvv)
+    public void onTest(int value)
     {
-        UnityEngine.Debug.Log(" +_+_+_+_+_+_+_+_+_+_+_ " + vvvv);
+        UnityEngine.Debug.Log(" +_+_+_+_+_+_+_+_+_+_+_ " + value);
     }
     public LegoAPI LegoAPI
     {

@@ -35,7 +35,7 @@ public class FriendsScreen : ScreenSuperclass
 	protected ButtonSuperclass btnAudio;
 	protected ButtonSuperclass btnTimerIcon;
 
-	protected NumberComponent az;
+	protected NumberComponent scoreNumber;
 
 	protected FriendsGameSceneFacade gameSceneFacade;
 	protected GameControllerFacade gameControllerFacade;
@@ -113,12 +113,12 @@ public class FriendsScreen : ScreenSuperclass
 		timerIconGrp = createGroup ("timerIconGrp", score_OFFSCREEN, "DUG_empty"); 
 		eventGrp = createGroup ("eventGrp", score_OFFSCREEN, "DUG_empty"); 
 		
-		az = new NumberComponent(); 
-		this.addComponentGroup(az);
-		az.init("moneyGrp", this, score_OFFSCREEN, SKIN_PATH, "DUG_empty");
+		scoreNumber = new NumberComponent(); 
+		this.addComponentGroup(scoreNumber);
+		scoreNumber.init("moneyGrp", this, score_OFFSCREEN, SKIN_PATH, "DUG_empty");
 		// Area is overwritten after init, so the number is drawn over btnScore's rect while the
 		// group itself tweens with score_ONSCREEN and score_OFFSCREEN.
-		az.area = new Rect( Screen.width - btnOffset - 127, btnOffset, 127, 134 );
+		scoreNumber.area = new Rect( Screen.width - btnOffset - 127, btnOffset, 127, 134 );
 
 		btnScoreEffect = createAnimation("btnScoreEffect", new Rect(Screen.width - buttonSize + 25, -25, buttonSize, buttonSizeLandscape), "DUG_empty", 18);
 		btnScoreEffect.addAnimation(DeepThought.EAnimationState.SHOW, new Rect(0, 0, 570, 600), "DUG_BrickCountPulse", 9);
@@ -254,7 +254,7 @@ public class FriendsScreen : ScreenSuperclass
 			btnKeypress.name = "-";
 		}
 		
-		az.NumberValue = playerDataFacade.Score;
+		scoreNumber.NumberValue = playerDataFacade.Score;
 		
 		// Progress 0..1 maps to frames 0..50 of the timer animation, e.g. 0.37 gives 37 / 2 = 18
 		// with integer division.
@@ -308,7 +308,7 @@ public class FriendsScreen : ScreenSuperclass
 		btnHint.setVisiblity( doDisplayHint );
 		btnScore.setVisiblity( doDisplayScore );
 		
-		az.setVisiblity( doDisplayScore );
+		scoreNumber.setVisiblity( doDisplayScore );
 		btnScoreEffect.setVisiblity( doShowScoreEffect );
 	}
 	
@@ -341,7 +341,7 @@ public class FriendsScreen : ScreenSuperclass
 		swooshGrp.move( swoosh_ONSCREEN, tweenSpeed );
 		actionGrp.move( action_ONSCREEN, tweenSpeed );
 		scoreGrp.move( score_ONSCREEN, tweenSpeed );
-		az.move( score_ONSCREEN, tweenSpeed );
+		scoreNumber.move( score_ONSCREEN, tweenSpeed );
 		
 		if (btnAudio != null) {
 			// The mute button appears only in the web player or the editor.
@@ -361,7 +361,7 @@ public class FriendsScreen : ScreenSuperclass
 		swooshGrp.move( swoosh_OFFSCREEN, tweenSpeed );
 		actionGrp.move( action_OFFSCREEN, tweenSpeed );
 		scoreGrp.move( score_OFFSCREEN, tweenSpeed );
-		az.move( score_OFFSCREEN, tweenSpeed );
+		scoreNumber.move( score_OFFSCREEN, tweenSpeed );
 	}
 	
 	
@@ -379,12 +379,12 @@ public class FriendsScreen : ScreenSuperclass
 	public virtual void showScore()
 	{
 		scoreGrp.move( score_ONSCREEN, tweenSpeed );
-		az.move( score_ONSCREEN, tweenSpeed );
+		scoreNumber.move( score_ONSCREEN, tweenSpeed );
 	}
 	public virtual void hideScore()
 	{
 		scoreGrp.move( score_OFFSCREEN, tweenSpeed );
-		az.move( score_OFFSCREEN, tweenSpeed );
+		scoreNumber.move( score_OFFSCREEN, tweenSpeed );
 	}	
 	
 	public void showTimer()
@@ -487,7 +487,7 @@ public class FriendsScreen : ScreenSuperclass
 		doShowHintEffect = false;
 		
 		scoreGrp.containingBox = score_OFFSCREEN;
-		az.containingBox = score_OFFSCREEN;
+		scoreNumber.containingBox = score_OFFSCREEN;
 		actionGrp.containingBox = action_OFFSCREEN;
 	}
 

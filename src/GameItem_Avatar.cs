@@ -217,8 +217,8 @@ public class GameItem_Avatar : GameItem
                 makeGirlFromAvatar(item);
                 break;
             case "setSameAsGirl":
-                GameItem_Avatar determinationGirl = eventTreeItem.getItem("girl").Value.GameItem as GameItem_Avatar;
-                makeGirlFromAvatar(determinationGirl);
+                GameItem_Avatar sourceGirl = eventTreeItem.getItem("girl").Value.GameItem as GameItem_Avatar;
+                makeGirlFromAvatar(sourceGirl);
                 break;
             case "makeRandomAvatar":
                 makeRandomAvatar();
@@ -258,14 +258,14 @@ public class GameItem_Avatar : GameItem
                 activateBodyPart(bodyPartName, isActive);
                 break;
             case "setMaterialForBodyPart":
-                string _bodyPartName1 = eventTreeItem.getItem("bodyPartName").Value.String;
+                string partName = eventTreeItem.getItem("bodyPartName").Value.String;
                 string materialName = eventTreeItem.getItem("materialName").Value.String;
                 Material mat = (Material)Resources.Load(materialName, typeof(Material));
 
-                List<GameObject> gos12 = findAllChildrenWhosNameIncludes(gameObject, _bodyPartName1);
-                if(gos12 != null)
+                List<GameObject> gos = findAllChildrenWhosNameIncludes(gameObject, partName);
+                if(gos != null)
                 {
-                    foreach (GameObject bodyPart in gos12)
+                    foreach (GameObject bodyPart in gos)
                     {
                         bodyPart.renderer.sharedMaterial = mat;
                     }

@@ -63,9 +63,9 @@ public class GameItem_Customer : GameItem_Avatar
 
     public Vector2 getHeadScreenPosition()
     {
-        Vector3 _headPosition = GameItem_CameraManager.GetSelectedCamera().WorldToScreenPoint(headPosition.position);
+        Vector3 headScreenPosition = GameItem_CameraManager.GetSelectedCamera().WorldToScreenPoint(headPosition.position);
         // Screen y is flipped to top-left origin, as GUI coordinates expect.
-        return new Vector2(_headPosition.x, Screen.height - _headPosition.y);
+        return new Vector2(headScreenPosition.x, Screen.height - headScreenPosition.y);
     }
 
     public void startBeingServed()
@@ -102,8 +102,8 @@ public class GameItem_Customer : GameItem_Avatar
         transform.eulerAngles = new Vector3(0, (isDirectionLeft) ? 270 : 90, 0);
 
         var effectGO = (GameObject)Resources.Load("SeatEffect");
-        GameObject nextSeat = (GameObject)GameObject.Instantiate(effectGO);
-        nextSeat.transform.position = transform.position;
+        GameObject seatEffect = (GameObject)GameObject.Instantiate(effectGO);
+        seatEffect.transform.position = transform.position;
 
     }
 
