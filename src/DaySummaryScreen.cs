@@ -98,9 +98,7 @@ public class DaySummaryScreen : FriendsScreen {
 		base.showScreen();
 		reset();
 		// reset runs before the value is assigned, so the earned amount is not wiped out.
-		this.moneyGrp.NumberValue
-
-			= gameControllerFacade.playerCurrencyEarned;
+		this.moneyGrp.NumberValue = gameControllerFacade.playerCurrencyEarned;
 
 		Debug.LogWarning("Mini Games Completed " + gameControllerFacade.numberOfMiniGamesPlayed);
 		AnalyticsWrapper.Custom("Game Screen", "Mini Games Completed " + gameControllerFacade.numberOfMiniGamesPlayed);

@@ -518,15 +518,13 @@ public class GameControllerFacade : TreeItem {
 		
 			  // Only objects tagged "Parsable" produce highlight, click and leave events; anything
 			  // else counts as no hover.
-			  bool hit;
 			  string itemName = string.Empty;
 			  GameObject hitGameObject = null;
 			  
 			  Ray ray = GameItem_CameraManager.GetSelectedCamera ().ScreenPointToRay(Input.mousePosition);
 			  RaycastHit hitInfo;
 			  
-			  hit = Physics.Raycast (ray, out hitInfo);
-			  if (hit) {
+			  if (Physics.Raycast (ray, out hitInfo)) {
 				
 				  hitGameObject = hitInfo.collider.gameObject;
 				  itemName = hitGameObject.name;
